@@ -1,0 +1,98 @@
+/*
+ * Repairs items by swapping them for fresh copies once an NPC event's chest UI has closed. A
+ * Harmony postfix reads the chest's item list and builds a new item for every slot with the same
+ * ID, level and enchant IDs. A second pass compares each chest item's current durability with its
+ * copy's maximum. Damaged items go to the player's inventory as the copy, and their slot is
+ * cleared. Awake applies every patch in this assembly, which is what activates the postfix.
+ */
+using BepInEx;
+using UnityEngine;
+using Oc;
+using Oc.Item;
+using Oc.Item.UI;
+using HarmonyLib;
+using Oc.Em;
+
+namespace CraftopiaMODs
+{
+
+    [BepInPlugin("me.example.pugin.Craftopia.SmithOVerride", "WeaponReapierBlacksmith", "1.1")]
+    public class SmithOverride : BaseUnityPlugin
+    {
+        public void Awake()
+        {
+            Debug.Log("Hello, world!");
+            DoPatching();
+        }
+
+        /// <summary>
+        /// Scans the executing assembly for Harmony-attributed classes such as Patch01, so patches
+        /// in this assembly need no separate registration.
+        /// </summary>
+        public static void DoPatching() => new Harmony("me.example.pugin.Craftopia.SmithOVerride").PatchAll(System.Reflection.Assembly.GetExecutingAssembly());
+
+    }
+
+    [HarmonyPatch(typeof(OcEm_NPC_Event), nameof(OcEm_NPC_Event.CloseUI))]
+    class Patch01
+    {
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [HarmonyReversePatch]
+        [HarmonyPatch(typeof(OcEm_NPC_ChestBase), nameof(OcEm_NPC_ChestBase.CloseUI))]
+        static void NPC_ChestBase_CloseUI_dummy(OcEm_NPC_Event inst)
+        {
+        }
+        [HarmonyPatch(typeof(OcEm_NPC_Event), nameof(OcEm_NPC_Event.CloseUI))]
+        static void Postfix(OcEm_NPC_Event __instance)
+        {
+            // Take out _chestItemList.            
+            var _chestItemList = Traverse.Create(__instance).Field("_ChestItemList").GetValue<OcItem_ChestItemList>();
+
+            // Work runs only when this machine needs local control of the NPC and the item array
+            // is non-empty.
+            if (OcNetMng.Inst.needEmLocalCtrl() && _chestItemList.Item.Length > 0)
+            {
+                // Both arrays are indexed by chest slot, so the two passes line up slot for slot.
+                OcItem[] calculateItems = new OcItem[_chestItemList.ChestSize];
+                int[] itemCounts = new int[_chestItemList.ChestSize];
+                for (int i = 0; i < calculateItems.Length; i++)
+                {
+                    // Holds the enchant source IDs so the copy keeps the original enchantments.
+                    int[] array = new int[4];
+                    for (int j = 0; j < _chestItemList.Item[i].EnchantNum; j++)
+                    {
+                        array[j] = _chestItemList.Item[i].GetEnchant(j).Source.ID;
+                    }
+                    itemCounts[i] = _chestItemList.GetItemCount((int)_chestItemList.Item[i].Id);
+                    OcItem ocItem = OcItemDataMng.Inst.CreateItem((int)_chestItemList.Item[i].Id, _chestItemList.Item[i].Level
+                        , array);
+                    calculateItems[i] = ocItem;
+                }
+                for (int i = 0; i < calculateItems.Length; i++)
+                {
+                    Debug.Log("WeaponReapierBlacksmith:Try repair " + _chestItemList.Item[i].DisplayName);
+                    // Equal values mean nothing to repair, e.g. a current 100 against a copy's
+                    // maximum of 100.
+                    if (_chestItemList.Item[i].DurabilityNowValue == calculateItems[i].DurabilityMaxValue)
+                    {
+                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " is Unrepairable.");
+                    }
+                    else if (!OcNetMng.Inst.isMutilPlay)
+                    {
+                        OcItemUI_InventoryMng.Inst.TryTakeItem(calculateItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng);
+                        // Clearing the slot after handing over the copy keeps the damaged original
+                        // from also staying in the chest.
+                        _chestItemList.Item[i] = new OcItem(OcItemDataMng.Inst.EmptyData, 0);
+                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + "was Repair complete.");
+                    }
+                }
+
+
+            }
+
+
+        }
+
+
+    }
+}
