@@ -60,7 +60,7 @@ namespace AnothercogwheelRecipe
     {
         private void Awake()
         {
-            Harmony.CreateAndPatchAll(Assembly.GetExecutingAssembly());
+            new Harmony("net.beldatra.craftopia.mod.AnotherCogwheelRecipe").PatchAll(Assembly.GetExecutingAssembly());
         }
 
         private void Start()

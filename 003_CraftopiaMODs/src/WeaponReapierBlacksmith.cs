@@ -80,10 +80,10 @@ namespace CraftopiaMODs
                     else if (!OcNetMng.Inst.isMutilPlay)
                     {
                         OcItemUI_InventoryMng.Inst.TryTakeItem(calculateItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng);
+                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " was Repair complete.");
                         // Clearing the slot after handing over the copy keeps the damaged original
                         // from also staying in the chest.
                         _chestItemList.Item[i] = new OcItem(OcItemDataMng.Inst.EmptyData, 0);
-                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + "was Repair complete.");
                     }
                 }
 
