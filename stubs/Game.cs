@@ -98,21 +98,21 @@ namespace Oc.Item
 
     public class OcItem
     {
+        private readonly ItemData data;
         private readonly List<OcEnchant> enchants;
 
         /// <summary>A fresh item at full durability; enchant id 0 is no enchant.</summary>
         public OcItem(ItemData itemData, int level, params int[] enchantIds)
         {
-            (Data, Level, DurabilityNowValue) = (itemData, level, itemData.DurabilityMax);
+            (data, Level, DurabilityNowValue) = (itemData, level, itemData.DurabilityMax);
             enchants = enchantIds.Where(id => id != 0).Select(id => new OcEnchant { Source = new OcEnchantSource { ID = id } }).ToList();
         }
 
-        public ItemData Data;
         public int Level;
         public float DurabilityNowValue;
-        public int Id => Data.Id;
-        public string DisplayName => Data.name;
-        public float DurabilityMaxValue => Data.DurabilityMax;
+        public int Id => data.Id;
+        public string DisplayName => data.name;
+        public float DurabilityMaxValue => data.DurabilityMax;
         public int EnchantNum => enchants.Count;
 
         public OcEnchant GetEnchant(int index) => enchants[index];
