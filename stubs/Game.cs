@@ -125,8 +125,6 @@ namespace Oc.Item
         public OcItem_ChestItemList(params OcItem[] items) => Item = items;
 
         public int ChestSize => Item.Length;
-
-        public int GetItemCount(int id) => Item.Count(item => item.Id == id);
     }
 }
 
@@ -181,9 +179,12 @@ namespace Oc.Item.UI
         public enum ItemTakeTrigger { ChestMng }
 
         public List<(OcItem Item, int Count)> Items = new();
+        public int Capacity = 9;
 
         public bool TryTakeItem(OcItem item, int count, ItemTakeTrigger trigger)
         {
+            if (Items.Count == Capacity)
+                return false;
             Items.Add((item, count));
             return true;
         }

@@ -85,7 +85,7 @@ public class CraftopiaMODsTests
     {
         new OcNetMng { isMutilPlay = isMutilPlay, hasEmLocalCtrl = hasEmLocalCtrl };
         damaged.DurabilityNowValue = 35;
-        var chest = new OcItem_ChestItemList(damaged, undamaged);
+        var chest = new OcItem_ChestItemList(damaged, undamaged, damaged);
         new OcEm_NPC_Event(chest).CloseUI();
         return chest;
     }
@@ -94,20 +94,23 @@ public class CraftopiaMODsTests
     public void DamagedItemGoesToTheInventoryRepairedAndUndamagedStays()
     {
         var chest = CloseChest(isMutilPlay: false, hasEmLocalCtrl: true);
-        var (item, count) = Assert.Single(inventory.Items);
-        Assert.Equal((40, 3, 100f, 1), (item.Id, item.Level, item.DurabilityNowValue, count));
+        Assert.Equal(new[] { 1, 1 }, inventory.Items.Select(taken => taken.Count));
+        var item = inventory.Items[0].Item;
+        Assert.Equal((40, 3, 100f), (item.Id, item.Level, item.DurabilityNowValue));
         Assert.Equal(new[] { 12, 31 }, Enumerable.Range(0, item.EnchantNum).Select(i => item.GetEnchant(i).Source.ID));
-        Assert.Equal(0, chest.Item[0].Id);
+        Assert.Equal((0, 0), (chest.Item[0].Id, chest.Item[2].Id));
         Assert.Same(undamaged, chest.Item[1]);
     }
 
     [Theory]
-    [InlineData(true, true)]
-    [InlineData(false, false)]
-    public void NothingMovesInMultiplayerOrWithoutLocalControl(bool isMutilPlay, bool hasEmLocalCtrl)
+    [InlineData(true, true, 9)]
+    [InlineData(false, false, 9)]
+    [InlineData(false, true, 0)]
+    public void NothingMovesInMultiplayerOrWithoutLocalControlOrToAFullInventory(bool isMutilPlay, bool hasEmLocalCtrl, int capacity)
     {
+        inventory.Capacity = capacity;
         var chest = CloseChest(isMutilPlay, hasEmLocalCtrl);
         Assert.Empty(inventory.Items);
-        Assert.Equal(new[] { damaged, undamaged }, chest.Item);
+        Assert.Equal(new[] { damaged, undamaged, damaged }, chest.Item);
     }
 }

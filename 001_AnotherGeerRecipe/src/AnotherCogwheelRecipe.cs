@@ -16,7 +16,7 @@ namespace AnotherGeerRecipe
         public static bool Prefix(
           ItemData itemData,
           bool isPlayerCraft,
-          PatchOcItemUI_CarftCategoryList __instance,
+          OcItemUI_CarftCategoryList __instance,
           ref bool __result,
           OcItemUI_Cell_List ___cellList)
         {

@@ -2,8 +2,9 @@
  * Repairs items by swapping them for fresh copies once an NPC event's chest UI has closed. A
  * Harmony postfix reads the chest's item list and builds a new item for every slot with the same
  * ID, level and enchant IDs. A second pass compares each chest item's current durability with its
- * copy's maximum. Damaged items go to the player's inventory as the copy, and their slot is
- * cleared. Awake applies every patch in this assembly, which is what activates the postfix.
+ * copy's maximum. Damaged items that the player's inventory takes go there as the copy, and
+ * their slot is cleared. Awake applies every patch in this assembly, which is what activates
+ * the postfix.
  */
 using BepInEx;
 using UnityEngine;
@@ -63,7 +64,8 @@ namespace CraftopiaMODs
                     {
                         array[j] = _chestItemList.Item[i].GetEnchant(j).Source.ID;
                     }
-                    itemCounts[i] = _chestItemList.GetItemCount((int)_chestItemList.Item[i].Id);
+                    // A slot holds one item.
+                    itemCounts[i] = 1;
                     OcItem ocItem = OcItemDataMng.Inst.CreateItem((int)_chestItemList.Item[i].Id, _chestItemList.Item[i].Level
                         , array);
                     calculateItems[i] = ocItem;
@@ -77,9 +79,8 @@ namespace CraftopiaMODs
                     {
                         Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " is Unrepairable.");
                     }
-                    else if (!OcNetMng.Inst.isMutilPlay)
+                    else if (!OcNetMng.Inst.isMutilPlay && OcItemUI_InventoryMng.Inst.TryTakeItem(calculateItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng))
                     {
-                        OcItemUI_InventoryMng.Inst.TryTakeItem(calculateItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng);
                         Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " was Repair complete.");
                         // Clearing the slot after handing over the copy keeps the damaged original
                         // from also staying in the chest.
