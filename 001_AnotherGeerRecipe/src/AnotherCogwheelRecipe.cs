@@ -20,7 +20,7 @@ namespace AnotherGeerRecipe
           ref bool __result,
           OcItemUI_Cell_List ___cellList)
         {
-            Traverse traverse = new Traverse((object)__instance);
+            Traverse traverse = new Traverse(__instance);
             Traverse<int> traverse1 = traverse.Property<int>("Category", null);
             // A category of -1 means the list is unassigned, so it takes the category of the first
             // recipe offered and is shown.
@@ -41,10 +41,10 @@ namespace AnotherGeerRecipe
             ___cellList.SetSize(___cellList.Size + 1);
             // Player crafting uses the item's craft count; other crafting shows one.
             OcItemStack_Temporary itemStackTemporary = new OcItemStack_Temporary(itemData, isPlayerCraft ? itemData.PlayerCraftCount : 1);
-            Traverse newCellList = new Traverse((object)___cellList);
+            Traverse newCellList = new Traverse(___cellList);
             OcItemUI_Cell ocItemUiCell = newCellList.Field<List<OcItemUI_Cell>>("list").Value[size];
-            ocItemUiCell.stack.TryTakeAll((OcItemStack)itemStackTemporary);
-            if (((OcItemStack)itemStackTemporary).IsEmpty)
+            ocItemUiCell.stack.TryTakeAll(itemStackTemporary);
+            if (itemStackTemporary.IsEmpty)
                 ocItemUiCell.cellImage.RequestRefreshLooks();
             __result = true;
             // Returning false skips the game's own method, so this body fully replaces it.
@@ -68,11 +68,11 @@ namespace AnothercogwheelRecipe
             // Clone item 2451 instead of editing it, so the existing recipe keeps its material and
             // the copy can change its own.
             ItemData itemData = UnityEngine.Object.Instantiate<ItemData>(SingletonMonoBehaviour<OcItemDataMng>.Inst.GetItemData(2451));
-            Traverse newItemData = new Traverse((object)itemData);
+            Traverse newItemData = new Traverse(itemData);
             // Only the first material of the copy changes; every other field comes from item 2451.
             newItemData.Field<int>("materialA_Id").Value = 713;
 
-            Traverse craftBenchData = new Traverse((object)SingletonMonoBehaviour<OcItemDataMng>.Inst);
+            Traverse craftBenchData = new Traverse(SingletonMonoBehaviour<OcItemDataMng>.Inst);
             var craftBenchMap = craftBenchData.Field<Dictionary<int, List<ItemData>>>("craftBenchMap").Value;
             // This indexer throws if the map has no workbench entry yet, so it relies on the item
             // manager having built the map before Start runs.
