@@ -20,17 +20,17 @@ namespace AnotherGeerRecipe
           ref bool __result,
           OcItemUI_Cell_List ___cellList)
         {
-            Traverse traverse = new Traverse(__instance);
-            Traverse<int> traverse1 = traverse.Property<int>("Category", null);
+            Traverse categoryList = new Traverse(__instance);
+            Traverse<int> category = categoryList.Property<int>("Category", null);
             // A category of -1 means the list is unassigned, so it takes the category of the first
             // recipe offered and is shown.
-            if (traverse1.Value == -1)
+            if (category.Value == -1)
             {
-                traverse1.Value = itemData.CategoryId;
-                traverse.Method("OnSetCategory", new object[0]).GetValue();
-                traverse.Property<GameObject>("gameObject", null).Value.SetActive(true);
+                category.Value = itemData.CategoryId;
+                categoryList.Method("OnSetCategory", new object[0]).GetValue();
+                categoryList.Property<GameObject>("gameObject", null).Value.SetActive(true);
             }
-            if (traverse1.Value != itemData.CategoryId)
+            if (category.Value != itemData.CategoryId)
             {
                 __result = false;
                 return false;
@@ -72,8 +72,8 @@ namespace AnothercogwheelRecipe
             // Only the first material of the copy changes; every other field comes from item 2451.
             newItemData.Field<int>("materialA_Id").Value = 713;
 
-            Traverse craftBenchData = new Traverse(SingletonMonoBehaviour<OcItemDataMng>.Inst);
-            var craftBenchMap = craftBenchData.Field<Dictionary<int, List<ItemData>>>("craftBenchMap").Value;
+            Traverse itemDataMng = new Traverse(SingletonMonoBehaviour<OcItemDataMng>.Inst);
+            var craftBenchMap = itemDataMng.Field<Dictionary<int, List<ItemData>>>("craftBenchMap").Value;
             // This indexer throws if the map has no workbench entry yet, so it relies on the item
             // manager having built the map before Start runs.
             craftBenchMap[ItemData.WORKBENCH_CRAFT_FAMILY_ID].Add(itemData);

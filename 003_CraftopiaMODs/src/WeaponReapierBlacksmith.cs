@@ -46,45 +46,45 @@ namespace CraftopiaMODs
         [HarmonyPatch(typeof(OcEm_NPC_Event), nameof(OcEm_NPC_Event.CloseUI))]
         static void Postfix(OcEm_NPC_Event __instance)
         {
-            // Take out _chestItemList.            
-            var _chestItemList = Traverse.Create(__instance).Field("_ChestItemList").GetValue<OcItem_ChestItemList>();
+            // Take out chestItemList.            
+            var chestItemList = Traverse.Create(__instance).Field("_ChestItemList").GetValue<OcItem_ChestItemList>();
 
             // Work runs only when this machine needs local control of the NPC and the item array
             // is non-empty.
-            if (OcNetMng.Inst.needEmLocalCtrl() && _chestItemList.Item.Length > 0)
+            if (OcNetMng.Inst.needEmLocalCtrl() && chestItemList.Item.Length > 0)
             {
                 // Both arrays are indexed by chest slot, so the two passes line up slot for slot.
-                OcItem[] calculateItems = new OcItem[_chestItemList.ChestSize];
-                int[] itemCounts = new int[_chestItemList.ChestSize];
-                for (int i = 0; i < calculateItems.Length; i++)
+                OcItem[] freshItems = new OcItem[chestItemList.ChestSize];
+                int[] itemCounts = new int[chestItemList.ChestSize];
+                for (int i = 0; i < freshItems.Length; i++)
                 {
                     // Holds the enchant source IDs so the copy keeps the original enchantments.
-                    int[] array = new int[4];
-                    for (int j = 0; j < _chestItemList.Item[i].EnchantNum; j++)
+                    int[] enchantIds = new int[4];
+                    for (int j = 0; j < chestItemList.Item[i].EnchantNum; j++)
                     {
-                        array[j] = _chestItemList.Item[i].GetEnchant(j).Source.ID;
+                        enchantIds[j] = chestItemList.Item[i].GetEnchant(j).Source.ID;
                     }
                     // A slot holds one item.
                     itemCounts[i] = 1;
-                    OcItem ocItem = OcItemDataMng.Inst.CreateItem((int)_chestItemList.Item[i].Id, _chestItemList.Item[i].Level
-                        , array);
-                    calculateItems[i] = ocItem;
+                    OcItem ocItem = OcItemDataMng.Inst.CreateItem((int)chestItemList.Item[i].Id, chestItemList.Item[i].Level
+                        , enchantIds);
+                    freshItems[i] = ocItem;
                 }
-                for (int i = 0; i < calculateItems.Length; i++)
+                for (int i = 0; i < freshItems.Length; i++)
                 {
-                    Debug.Log("WeaponReapierBlacksmith:Try repair " + _chestItemList.Item[i].DisplayName);
+                    Debug.Log("WeaponReapierBlacksmith:Try repair " + chestItemList.Item[i].DisplayName);
                     // Equal values mean nothing to repair, e.g. a current 100 against a copy's
                     // maximum of 100.
-                    if (_chestItemList.Item[i].DurabilityNowValue == calculateItems[i].DurabilityMaxValue)
+                    if (chestItemList.Item[i].DurabilityNowValue == freshItems[i].DurabilityMaxValue)
                     {
-                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " is Unrepairable.");
+                        Debug.Log("WeaponReapierBlacksmith:" + chestItemList.Item[i].DisplayName + " is Unrepairable.");
                     }
-                    else if (!OcNetMng.Inst.isMutilPlay && OcItemUI_InventoryMng.Inst.TryTakeItem(calculateItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng))
+                    else if (!OcNetMng.Inst.isMutilPlay && OcItemUI_InventoryMng.Inst.TryTakeItem(freshItems[i], itemCounts[i], OcItemUI_InventoryMng.ItemTakeTrigger.ChestMng))
                     {
-                        Debug.Log("WeaponReapierBlacksmith:" + _chestItemList.Item[i].DisplayName + " was Repair complete.");
+                        Debug.Log("WeaponReapierBlacksmith:" + chestItemList.Item[i].DisplayName + " was Repair complete.");
                         // Clearing the slot after handing over the copy keeps the damaged original
                         // from also staying in the chest.
-                        _chestItemList.Item[i] = new OcItem(OcItemDataMng.Inst.EmptyData, 0);
+                        chestItemList.Item[i] = new OcItem(OcItemDataMng.Inst.EmptyData, 0);
                     }
                 }
 
