@@ -41,8 +41,7 @@ namespace AnotherGeerRecipe
             ___cellList.SetSize(___cellList.Size + 1);
             // Player crafting uses the item's craft count; other crafting shows one.
             OcItemStack_Temporary itemStackTemporary = new OcItemStack_Temporary(itemData, isPlayerCraft ? itemData.PlayerCraftCount : 1);
-            Traverse newCellList = new Traverse(___cellList);
-            OcItemUI_Cell ocItemUiCell = newCellList.Field<List<OcItemUI_Cell>>("list").Value[size];
+            OcItemUI_Cell ocItemUiCell = new Traverse(___cellList).Field<List<OcItemUI_Cell>>("list").Value[size];
             ocItemUiCell.stack.TryTakeAll(itemStackTemporary);
             if (itemStackTemporary.IsEmpty)
                 ocItemUiCell.cellImage.RequestRefreshLooks();

@@ -66,9 +66,8 @@ namespace CraftopiaMODs
                     }
                     // A slot holds one item.
                     itemCounts[i] = 1;
-                    OcItem ocItem = OcItemDataMng.Inst.CreateItem((int)chestItemList.Item[i].Id, chestItemList.Item[i].Level
+                    freshItems[i] = OcItemDataMng.Inst.CreateItem((int)chestItemList.Item[i].Id, chestItemList.Item[i].Level
                         , enchantIds);
-                    freshItems[i] = ocItem;
                 }
                 for (int i = 0; i < freshItems.Length; i++)
                 {
